@@ -15,7 +15,7 @@ public enum TipoEnemigos
 //enum para tags de items que mejoran al jugador
 public enum TipoItem
 {
-	Puntos,
+	Moneda,
 	JetPacFuel,
 	BombonaO2,
 	GunBattery,

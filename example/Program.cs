@@ -1,0 +1,97 @@
+// The example host: it does the engine's part. It builds the scenes, loads "Menu", then reads
+// typed commands and prints the screen after each one; at the end of input it quits as the
+// engine does.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Register();
+        Engine.Build("Menu");
+        Engine.Frame();
+        PrintScreen();
+        string line;
+        while (!Engine.hasQuit && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0) continue;
+            Run(line.Trim());
+            PrintScreen();
+        }
+        if (!Engine.hasQuit)
+        {
+            Application.Quit();
+            Engine.Frame();
+        }
+    }
+
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>One typed command: wait, axis, mouse, or OBJECT METHOD [ARG] as a button's click.</summary>
+    public static void Run(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        try
+        {
+            if (words[0] == "wait") { Engine.Run(Number(words[1])); return; }
+            if (words[0] == "axis") { Input.SetAxis(words[1], Number(words[2])); return; }
+            if (words[0] == "mouse")
+            {
+                if (words[1] == "up") Input.SetMouse(false, Input.mousePosition);
+                else Input.SetMouse(true, new Vector3(Number(words[1]), Number(words[2]), 0));
+                return;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("usage: wait SECONDS | axis NAME VALUE | mouse X Y | mouse up | OBJECT METHOD [ARG]");
+            return;
+        }
+        Click(words);
+    }
+
+    static void Click(string[] words)
+    {
+        bool hasArg = words.Length >= 3 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+        int methodAt = words.Length - (hasArg ? 2 : 1);
+        string objectName = string.Join(" ", words.Take(methodAt)), methodName = words[Math.Max(methodAt, 0)];
+        GameObject go = methodAt > 0 ? GameObject.Find(objectName) : null;
+        if (go == null) { Console.WriteLine("no active object named " + objectName); return; }
+        foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+        {
+            MethodInfo method = script.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
+            if (method == null || method.GetParameters().Length != (hasArg ? 1 : 0)) continue;
+            object[] args = hasArg ? new[] { Convert.ChangeType(Number(words[^1]), method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
+            method.Invoke(script, args);
+            return;
+        }
+        Console.WriteLine("no method " + methodName + " on " + objectName);
+    }
+
+    /// <summary>The scene's name, each active Text, each enabled Image (and a scaled bar's fill).</summary>
+    public static void PrintScreen()
+    {
+        Console.WriteLine("== " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " ==");
+        foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => g.enabled))
+        {
+            if (g is Text t)
+                Console.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " / ") + (t.color.Equals(Color.white) ? "" : "  " + t.color));
+            else if (g is Image i)
+            {
+                float fill = i.rectTransform.localScale.y;
+                Console.WriteLine("  [" + i.name + "] " + (i.sprite != null ? i.sprite.name : "") + (fill != 1 ? "  fill " + fill.ToString("0.000", CultureInfo.InvariantCulture) : ""));
+            }
+        }
+        if (Engine.sceneName == "Menu" && Scenes.mixer != null)
+        {
+            Scenes.mixer.GetFloat("MusicVolumen", out float music);
+            Scenes.mixer.GetFloat("SFXVolumen", out float sfx);
+            Console.WriteLine("  mixer: MusicVolumen " + music + " dB, SFXVolumen " + sfx + " dB");
+        }
+    }
+}
