@@ -181,7 +181,7 @@ public static class Scenes
         Collider<BoxCollider>(death, false).size = new Vector3(6, 2, 6);
 
         Obj("spawnPlayer", null, 0, 1, 0);
-        Obj("spawnShip0", null, 0, 1, 15);
+        Obj("spawnShip0", null, 12, 1, 12);
         Obj("spawnShip1", null, 10, 1, 0);
         Obj("spawnShip2", null, -10, 1, 0);
         float[,] items = { { 6, 6 }, { -6, 6 }, { 6, -6 }, { -6, -6 } };

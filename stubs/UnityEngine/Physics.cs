@@ -147,8 +147,9 @@ namespace UnityEngine
             contacts.UnionWith(now);
             foreach ((Collider a, Collider b) in enters)
             {
-                if (a.Live && b.Live) Engine.SendUpwards(a.gameObject, "OnTriggerEnter", b);
-                if (a.Live && b.Live) Engine.SendUpwards(b.gameObject, "OnTriggerEnter", a);
+                if (!a.Live || !b.Live) continue;
+                Engine.SendUpwards(a.gameObject, "OnTriggerEnter", b);
+                Engine.SendUpwards(b.gameObject, "OnTriggerEnter", a);
             }
         }
 
