@@ -87,6 +87,13 @@ public static class Program
                 Console.WriteLine("  [" + i.name + "] " + (i.sprite != null ? i.sprite.name : "") + (fill != 1 ? "  fill " + fill.ToString("0.000", CultureInfo.InvariantCulture) : ""));
             }
         }
+        GameObject player = GameObject.Find("Player"), view = GameObject.Find("VR_System");
+        if (player != null) Console.WriteLine("  player at " + player.transform.position + ", view yaw " + view.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture));
+        foreach (string pack in new[] { "Enemigos", "ItemPack" })
+        {
+            GameObject go = GameObject.Find(pack);
+            if (go != null) Console.WriteLine("  " + pack + ": " + string.Join(", ", go.transform.Cast<Transform>().Select(t => t.name + " " + t.position)));
+        }
         if (Engine.sceneName == "Menu" && Scenes.mixer != null)
         {
             Scenes.mixer.GetFloat("MusicVolumen", out float music);
