@@ -59,6 +59,7 @@ public class LevelTests
         Assert.True(Game.Player.GetComponent<CharacterController>().isGrounded);
         Game.Player.transform.position += new Vector3(0, 20, 0);
         Engine.Run(0.5f);
+        Assert.True(Game.Player.transform.position.y > 19);
         Assert.True(Game.Level.JetpacFuel < 100);
         Assert.True(Game.Player.Propulsor.isPlaying);
         Input.SetAxis("CustomButtonFly", 0);
@@ -263,7 +264,7 @@ public class LevelTests
     public void Job20_MobileControlRigShowsControlsAndMakesAnEventSystem()
     {
         Game.StartLevel();
-        Assert.NotNull(GameObject.Find("EventSystem"));
+        Assert.NotNull(Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>());
         Assert.NotNull(GameObject.Find("VirtualJoystick/Horizontal"));
     }
 

@@ -48,6 +48,7 @@ public class MenuTests
         Engine.Frame();
         Input.SetAxis("Cancel", 0);
         Assert.Equal("Main", Game.Private(Game.Menu, "subMenu"));
+        Assert.False(anim.GetCurrentAnimatorStateInfo(0).IsName("Detenido"));
         Assert.False(Engine.hasQuit);
         Engine.Run(1.5f);
         Game.Menu.onScapeButton();
