@@ -96,6 +96,8 @@ public static class Program
         }
         if (Engine.sceneName == "Menu" && Scenes.mixer != null)
         {
+            Animator anim = GameObject.Find("Camara").GetComponent<Animator>();
+            Console.WriteLine("  camera: " + anim.stateLengths.Keys.Append(anim.defaultState).First(s => anim.GetCurrentAnimatorStateInfo(0).IsName(s)));
             Scenes.mixer.GetFloat("MusicVolumen", out float music);
             Scenes.mixer.GetFloat("SFXVolumen", out float sfx);
             Console.WriteLine("  mixer: MusicVolumen " + music + " dB, SFXVolumen " + sfx + " dB");

@@ -152,6 +152,17 @@ public class RulesTests
     }
 
     [Fact]
+    public void TakeOffAfterLevelTwoGoesToTheMenu()
+    {
+        Game.StartLevel();
+        LevelController lc = LoadScene(2);
+        lc.Despegar();
+        Engine.Run(21);
+        Assert.Equal("Menu", Engine.sceneName);
+        Assert.Equal(0, Game.GC.EscenaActual);
+    }
+
+    [Fact]
     public void MatarIgnoresKillsForThreeSecondsOfLife()
     {
         Game.StartLevel();

@@ -47,7 +47,7 @@ namespace UnityEngine
         public Dictionary<string, float> stateLengths = new Dictionary<string, float>();
         public Dictionary<string, float> floats = new Dictionary<string, float>();
         public Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public readonly Dictionary<AvatarIKGoal, object> ik = new Dictionary<AvatarIKGoal, object>();
+        public readonly Dictionary<string, object> ik = new Dictionary<string, object>();
         string m_State;
         float m_Since;
 
@@ -64,10 +64,10 @@ namespace UnityEngine
             return new AnimatorStateInfo(m_State ?? defaultState);
         }
 
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ik[goal] = goalPosition; }
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ik[goal + " position weight"] = value; }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { ik[goal + " rotation weight"] = value; }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ik[goal + " position"] = goalPosition; }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ik[goal + " rotation"] = goalRotation; }
     }
 
     public class AudioClip : Object { }
