@@ -155,7 +155,6 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Abs(float v) { return Math.Abs(v); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }

@@ -64,7 +64,6 @@ namespace UnityEngine
             get { return !destroyed && active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -158,8 +157,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         /// <summary>Stops the coroutine running this very enumerator; a new enumerator stops nothing.</summary>
         public void StopCoroutine(IEnumerator routine) { Engine.routines.RemoveAll(r => r.it == routine); }
-        public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == (object)this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public enum Space { World, Self }
@@ -199,11 +196,8 @@ namespace UnityEngine
             set { localRotation = p is null ? value : Quaternion.Inverse(p.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return p is null ? localScale : Vector3.Scale(p.lossyScale, localScale); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
         public Vector3 InverseTransformPoint(Vector3 point)
@@ -211,7 +205,6 @@ namespace UnityEngine
             Vector3 l = Quaternion.Inverse(rotation) * (point - position), s = lossyScale;
             return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
@@ -227,7 +220,6 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
-        public void LookAt(Transform target) { LookAt(target.position); }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }

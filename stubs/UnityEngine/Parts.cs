@@ -52,8 +52,6 @@ namespace UnityEngine
         float m_Since;
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0; }
         public void Play(string stateName) { m_State = stateName; m_Since = Time.time; }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
