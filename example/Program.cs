@@ -67,7 +67,8 @@ public static class Program
             MethodInfo method = script.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
             if (method == null || method.GetParameters().Length != (hasArg ? 1 : 0)) continue;
             object[] args = hasArg ? new[] { Convert.ChangeType(Number(words[^1]), method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
-            method.Invoke(script, args);
+            try { method.Invoke(script, args); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return;
         }
         Console.WriteLine("no method " + methodName + " on " + objectName);
