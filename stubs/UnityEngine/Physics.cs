@@ -124,7 +124,7 @@ namespace UnityEngine
 
         internal static List<Collider> Colliders()
         {
-            return Engine.ActiveObjects().SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToList();
+            return Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
         }
 
         /// <summary>The physics step: OnTriggerEnter to both sides of each overlap with a trigger that has just begun.</summary>
