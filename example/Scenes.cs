@@ -153,9 +153,11 @@ public static class Scenes
     static GameObject Ovni()
     {
         GameObject go = Enemy("Ovni");
+        go.tag = "Untagged";
         Enemy_Ovni e = go.AddComponent<Enemy_Ovni>();
         go.AddComponent<ParticleSystem>();
         e.Model = Obj("Model", go.transform);
+        e.Model.tag = "Enemigo";
         e.Model.AddComponent<MeshRenderer>();
         Collider<BoxCollider>(e.Model, true).size = new Vector3(4, 1, 4);
         e.ExplosionSound = Named<AudioClip>("Explosion");

@@ -1,5 +1,6 @@
 // Test helper: starts the game as the example host does, on a temporary save folder and a fixed seed.
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,10 @@ static class Game
     public static LevelController Level => GameObject.Find("*** LevelController ***").GetComponent<LevelController>();
     public static Player Player => GameObject.Find("Player").GetComponent<Player>();
     public static GameController GC => GameController.instancia;
+
+    /// <summary>The enemies tagged "Enemigo"; the Ovni's tag is on its child Model, which holds its collider.</summary>
+    public static GameObject[] Enemies() =>
+        GameObject.FindGameObjectsWithTag("Enemigo").Select(e => e.name == "Model" ? e.transform.parent.gameObject : e).ToArray();
 
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
 

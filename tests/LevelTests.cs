@@ -8,7 +8,7 @@ using Xunit;
 
 public class LevelTests
 {
-    static GameObject[] Enemies() => GameObject.FindGameObjectsWithTag("Enemigo");
+    static GameObject[] Enemies() => Game.Enemies();
 
     /// <summary>Moves the player beside a collider and lets a frame's Move touch it.</summary>
     static void Touch(string name)
@@ -115,6 +115,17 @@ public class LevelTests
         Engine.Run(1);
         Assert.Equal(150, Game.GC.puntos);
         Assert.True(nave == null || !nave.GetComponent<BoxCollider>().enabled);
+
+        GameController.InstanciaEnemigo("Ovni");
+        Engine.Frame();
+        GameObject ovni = Enemies().Single(e => e.name == "Ovni(Clone)");
+        ovni.GetComponent<Enemy_Ovni>().velocidadPersecucion = 0;
+        Engine.Frame();
+        ovni.transform.position = cam.position + cam.forward * 30;
+        ovni.transform.rotation = Quaternion.LookRotation(cam.forward);
+        Engine.Run(1);
+        Assert.Equal(300, Game.GC.puntos);
+        Assert.True(ovni == null || !ovni.GetComponent<Enemy_Ovni>().Model.GetComponent<BoxCollider>().enabled);
     }
 
     [Fact]

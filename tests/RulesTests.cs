@@ -183,10 +183,10 @@ public class RulesTests
     {
         Game.Level.sceneSettings.pausaEntreEnemigos = 1000;
         Engine.Run(2);
-        foreach (GameObject e in GameObject.FindGameObjectsWithTag("Enemigo")) Object.Destroy(e);
+        foreach (GameObject e in Game.Enemies()) Object.Destroy(e);
         GameController.InstanciaEnemigo(type);
         Engine.Frame();
-        return GameObject.FindGameObjectsWithTag("Enemigo").Single();
+        return Game.Enemies().Single();
     }
 
     [Fact]
