@@ -57,6 +57,7 @@ public static class Program
 
     static void Click(string[] words)
     {
+        Engine.StartScripts();
         bool hasArg = words.Length >= 3 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out _);
         int methodAt = words.Length - (hasArg ? 2 : 1);
         string objectName = string.Join(" ", words.Take(methodAt)), methodName = words[Math.Max(methodAt, 0)];
@@ -77,6 +78,7 @@ public static class Program
     /// <summary>The scene's name, each active Text, each enabled Image (and a scaled bar's fill).</summary>
     public static void PrintScreen()
     {
+        Engine.StartScripts();
         Console.WriteLine("== " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " ==");
         foreach (Graphic g in UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => g.enabled))
         {

@@ -249,6 +249,8 @@ public class LevelTests
         Assert.Equal("Menu", Engine.sceneName);
         Assert.Equal(0, Game.GC.EscenaActual);
         Assert.Equal(300, Game.GC.savingData.record);
+        Program.Run("Menu onVRClick");
+        Assert.Equal("Play", Game.Get<Text>("TextJugar").text);
     }
 
     [Fact]

@@ -149,7 +149,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string s_Path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "unity-standin");
+        static string s_Path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity-standin");
         internal static bool quitRequested;
 
         /// <summary>From the OS culture: "es" is Spanish.</summary>
