@@ -91,7 +91,7 @@ public static class Program
             }
         }
         GameObject player = GameObject.Find("Player"), view = GameObject.Find("VR_System");
-        if (player != null) Console.WriteLine("  player at " + player.transform.position + ", view yaw " + view.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture));
+        if (player != null) Console.WriteLine("  player at " + player.transform.position + ", view yaw " + view.transform.eulerAngles.y.ToString("0", CultureInfo.InvariantCulture) + " pitch " + view.transform.eulerAngles.x.ToString("0", CultureInfo.InvariantCulture));
         foreach (string pack in new[] { "Enemigos", "ItemPack" })
         {
             GameObject go = GameObject.Find(pack);

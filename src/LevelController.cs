@@ -191,16 +191,18 @@ public class LevelController : MonoBehaviour {
 		else
 		{	//Movimiento con ratón, calculado en grados
 			newVRPos = VR_System.transform.rotation.eulerAngles;
+			// With the menu's Reverse Joystick option on, the vertical look counts reversed.
+			float ejeVertical = (CrossPlatformInputManager.GetAxis("Vertical") + Input.GetAxis("Vertical")) * (GameController.instancia.savingData.OpcionJoystick ? -1 : 1);
 			// Axis input is turned into degrees: a full axis value turns 90 degrees per second.
-			newVRPos.x += (CrossPlatformInputManager.GetAxis("Vertical") + Input.GetAxis("Vertical")) * 90f * Time.deltaTime;
+			newVRPos.x += ejeVertical * 90f * Time.deltaTime;
 			newVRPos.y += (CrossPlatformInputManager.GetAxis("Horizontal") + Input.GetAxis("Horizontal")) * 90f * Time.deltaTime;
 
 			//No puede girar más de 90º verticalmente
-			if ((CrossPlatformInputManager.GetAxis("Vertical") + Input.GetAxis("Vertical")) > 0 && newVRPos.x > 90 && newVRPos.x < 270)
+			if (ejeVertical > 0 && newVRPos.x > 90 && newVRPos.x < 270)
 			{
 				newVRPos.x = 90;
 			}
-			if ((CrossPlatformInputManager.GetAxis("Vertical") + Input.GetAxis("Vertical")) < 0 && newVRPos.x > 90 && newVRPos.x < 270)
+			if (ejeVertical < 0 && newVRPos.x > 90 && newVRPos.x < 270)
 			{
 				newVRPos.x = 270;
 			}

@@ -33,7 +33,7 @@ public class MenuController : MonoBehaviour {
 		public string[] txtAbout=new string[]{"Desarrollado por Northwind Studio","Developed by Northwind Studio"};
 		public string[] txtNext=new string[]{"Ya esta disponible la version completa","The full version is now available"};
 		public string[] txtError=new string[]{"¡¡Necesitas conexion a Internet!!","You need Internet Connection!!"};
-		public string[] txtDemo = new string[]{"Si te ha gustado la version Demo\n¡¡ Consigue la version completa !!\nMas escenas... mas enemigos... diferentes niveles de dificultad...","If you liked the Demo version\nGet the full version !!More scenes ... more enemies ... different levels of difficulty ..."};
+		public string[] txtDemo = new string[]{"Si te ha gustado la version Demo\n¡¡ Consigue la version completa !!\nMas escenas... mas enemigos... diferentes niveles de dificultad...","If you liked the Demo version\nGet the full version !!\nMore scenes ... more enemies ... different levels of difficulty ..."};
 		public string[] txtHowTo=new string[]{"Como Jugar.\n1. Monta la nave\n2. Recoge barriles de Fuel\n3. Llevalos a la nave\n4. Escapa del planeta\n\n" +
 											  "Ten cuidado con los enemigos, con el nivel de oxigeno y con el combustible del Jetpac. Coge las baterias para mejorar tu arma.\n\n" +
 											  "Items por el color de su luz:\n- Blancos: Piezas de la nave\n- Rojos: Barriles de Fuel\n- Verdes: Ayudas\n- Amarillos: Puntos","How to play."+

@@ -73,6 +73,15 @@ public class LevelTests
         Assert.Equal(45f, Game.Level.VR_System.eulerAngles.y, 0);
         Assert.Equal(45f, Game.Player.transform.eulerAngles.y, 0);
         Program.Run("Horizontal HandleInput 0.5");
+
+        Program.Run("Vertical HandleInput 1");
+        Engine.Run(2);
+        Assert.Equal(90f, Game.Level.VR_System.eulerAngles.x, 0);
+        Game.GC.savingData.OpcionJoystick = true;
+        Engine.Run(0.5f);
+        Assert.Equal(45f, Game.Level.VR_System.eulerAngles.x, 0);
+        Engine.Run(2);
+        Assert.Equal(270f, Game.Level.VR_System.eulerAngles.x, 0);
     }
 
     [Fact]

@@ -127,6 +127,7 @@ public class MenuTests
     {
         Game.Start();
         Assert.NotNull(GameObject.Find("DemoCanvas"));
+        Assert.Contains("full version !!\nMore scenes", Text("TextDemo"));
         Game.Menu.OnDemoCloseButtonClick();
         Assert.Null(GameObject.Find("DemoCanvas"));
         var output = new StringWriter();
