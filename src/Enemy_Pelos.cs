@@ -73,6 +73,8 @@ public class Enemy_Pelos : MonoBehaviour
 
     void Update()
     {
+        // Once destroyed it waits out waitToDestroy without moving or being aimed at.
+        if (Destruido) { return; }
 
         // caida is a distance moved per frame. It grows by 0.25 for every second of play, so the
         // fall speeds up.
@@ -82,8 +84,7 @@ public class Enemy_Pelos : MonoBehaviour
         transform.Translate(Vector3.forward * levelController.sceneSettings.velocidadEnemigos * 20f * Time.deltaTime);
         transform.Translate(Vector3.down * caida);
 
-        // Spawning within ±256 leaves a margin inside the ±300 box. Once outside it, this runs
-        // every frame, but Destruir's guard makes repeat calls do nothing.
+        // Spawning within ±256 leaves a margin inside the ±300 box.
         if (transform.position.y < -10 || transform.position.x < -300 || transform.position.x > 300 || transform.position.z < -300 || transform.position.z > 300)
         {
             texto = transform.position.ToString();

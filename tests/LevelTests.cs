@@ -135,6 +135,20 @@ public class LevelTests
         Engine.Run(1);
         Assert.Equal(300, Game.GC.puntos);
         Assert.True(ovni == null || !ovni.GetComponent<Enemy_Ovni>().Model.GetComponent<BoxCollider>().enabled);
+
+        // A shot Pelos waits out its splash where it was hit, no longer a target.
+        GameController.InstanciaEnemigo("Pelos");
+        Engine.Frame();
+        GameObject pelos = Enemies().Single(e => e.name == "Pelos(Clone)");
+        pelos.transform.position = cam.position + cam.forward * 20;
+        pelos.transform.rotation = Quaternion.LookRotation(-cam.forward);
+        Engine.Run(1);
+        Assert.Equal(450, Game.GC.puntos);
+        Vector3 hit = pelos.transform.position;
+        Game.Player.enemigoEnMira = false;
+        Engine.Frame();
+        Assert.Equal(hit, pelos.transform.position);
+        Assert.False(Game.Player.enemigoEnMira);
     }
 
     [Fact]
