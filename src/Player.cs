@@ -145,7 +145,7 @@ public class Player : MonoBehaviour {
 			
 			if(Input.GetAxis("CustomButtonFire")>0 || enemigoEnMira==true){
 				if(disparando==false){
-					StartCoroutine(Disparar());
+					StartCoroutine("Disparar");
 					disparando=true;
 				}
 			}
@@ -209,7 +209,7 @@ public class Player : MonoBehaviour {
 			PuntoMira.enabled=false;
 			disparando=false;
 			
-			StopCoroutine(Disparar());
+			StopCoroutine("Disparar");
 			
 			// With zero lives left the game ends; otherwise one life is spent and the player
 			// respawns after four seconds.

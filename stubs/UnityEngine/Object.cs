@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -155,8 +156,14 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        /// <summary>Stops the coroutine running this very enumerator; a new enumerator stops nothing.</summary>
-        public void StopCoroutine(IEnumerator routine) { Engine.routines.RemoveAll(r => r.it == routine); }
+        /// <summary>Runs this script's method of that name as a coroutine, which StopCoroutine(name) can stop.</summary>
+        public Coroutine StartCoroutine(string methodName)
+        {
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
+        }
+        /// <summary>Stops this script's coroutines started by that method name.</summary>
+        public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(r => r.owner == this && r.name == methodName); }
     }
 
     public enum Space { World, Self }
