@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -159,8 +158,7 @@ namespace UnityEngine
         /// <summary>Runs this script's method of that name as a coroutine, which StopCoroutine(name) can stop.</summary>
         public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null), methodName);
         }
         /// <summary>Stops this script's coroutines started by that method name.</summary>
         public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(r => r.owner == this && r.name == methodName); }
