@@ -37,33 +37,33 @@ public class Enemy_Pelos : MonoBehaviour
         camara = GameObject.Find("Camara").GetComponent<Camera>();
         ScriptPlayer = Player.GetComponent<Player>();
 
-        // 0–3 picks one edge. randY is used as the z coordinate.
+        // 0–3 picks one edge.
         int randSide = Random.Range(0, 4);
 
         float randX = 0;
-        float randY = 0;
+        float randZ = 0;
         if (randSide == 0)
         {
             randX = -256;
-            randY = Random.Range(-256f, 256f);
+            randZ = Random.Range(-256f, 256f);
         }
         if (randSide == 1)
         {
             randX = 256;
-            randY = Random.Range(-256f, 256f);
+            randZ = Random.Range(-256f, 256f);
         }
         if (randSide == 2)
         {
             randX = Random.Range(-256f, 256f);
-            randY = -256;
+            randZ = -256;
         }
         if (randSide == 3)
         {
             randX = Random.Range(-256f, 256f);
-            randY = 256;
+            randZ = 256;
         }
 
-        transform.position = new Vector3(randX , 200, randY);
+        transform.position = new Vector3(randX , 200, randZ);
         // Looks at the player at its own height, so forward stays horizontal and falling is
         // handled separately.
         transform.LookAt(new Vector3(Player.transform.position.x, transform.position.y, Player.transform.position.z));
@@ -123,8 +123,8 @@ public class Enemy_Pelos : MonoBehaviour
                 {
                     Vector3 rayOrigin = transform.position + new Vector3(0, 2, 0);
                     // Bounce: the fall becomes a rise capped at 0.5 per frame. For example, caida
-                    // 2 becomes -0.5, and 0.3 becomes -0.3. Line 322 then turns it back into a
-                    // fall.
+                    // 2 becomes -0.5, and 0.3 becomes -0.3. The growth in Update then turns it back
+                    // into a fall.
                     caida = Mathf.Max(caida * -1, -0.5f);
                     // Looks 10 units ahead from 2 units up. Each terrain hit turns it by 160–200
                     // degrees, so several hits add several turns.
