@@ -13,7 +13,7 @@ public class LevelController : MonoBehaviour {
 	public TipoEnemigos enemigoEstaPantalla;
 	public GameObject Arma;
 	public Transform VR_System;
-	private Vector3 newVRPos;
+	private Vector3 newVRRot;
 	public Transform NavePack;
 	public Transform ItemPack;
 	public ParticleSystem propulsorNave;
@@ -190,24 +190,24 @@ public class LevelController : MonoBehaviour {
 		}
 		else
 		{	//Movimiento con ratón, calculado en grados
-			newVRPos = VR_System.transform.rotation.eulerAngles;
+			newVRRot = VR_System.transform.rotation.eulerAngles;
 			// With the menu's Reverse Joystick option on, the vertical look counts reversed.
 			float ejeVertical = (CrossPlatformInputManager.GetAxis("Vertical") + Input.GetAxis("Vertical")) * (GameController.instancia.savingData.OpcionJoystick ? -1 : 1);
 			// Axis input is turned into degrees: a full axis value turns 90 degrees per second.
-			newVRPos.x += ejeVertical * 90f * Time.deltaTime;
-			newVRPos.y += (CrossPlatformInputManager.GetAxis("Horizontal") + Input.GetAxis("Horizontal")) * 90f * Time.deltaTime;
+			newVRRot.x += ejeVertical * 90f * Time.deltaTime;
+			newVRRot.y += (CrossPlatformInputManager.GetAxis("Horizontal") + Input.GetAxis("Horizontal")) * 90f * Time.deltaTime;
 
 			//No puede girar más de 90º verticalmente
-			if (ejeVertical > 0 && newVRPos.x > 90 && newVRPos.x < 270)
+			if (ejeVertical > 0 && newVRRot.x > 90 && newVRRot.x < 270)
 			{
-				newVRPos.x = 90;
+				newVRRot.x = 90;
 			}
-			if (ejeVertical < 0 && newVRPos.x > 90 && newVRPos.x < 270)
+			if (ejeVertical < 0 && newVRRot.x > 90 && newVRRot.x < 270)
 			{
-				newVRPos.x = 270;
+				newVRRot.x = 270;
 			}
 			
-			VR_System.transform.rotation = Quaternion.Euler(newVRPos);
+			VR_System.transform.rotation = Quaternion.Euler(newVRRot);
 		}
 
 		//Despegar
