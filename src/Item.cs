@@ -42,7 +42,7 @@ public class Item : MonoBehaviour {
     {
         if (other.tag == "Limites")
         {
-            Debug.Log("¡¡ Se ha salido " + gameObject.name.ToString() + " fuera de los límites!!");
+            Debug.Log("¡¡ Se ha salido " + gameObject.name + " fuera de los límites!!");
             Destroy(gameObject);
         }
 
@@ -58,9 +58,7 @@ public class Item : MonoBehaviour {
             // Lifted half a unit above the surface.
             transform.Translate(0,0.5f,0);
             Cayendo = false;
-            ParticleSystem particle = gameObject.GetComponent<ParticleSystem>();
-           
-                particle.Play();
+            GetComponent<ParticleSystem>().Play();
         }
         
         if (other.tag == "Player")
